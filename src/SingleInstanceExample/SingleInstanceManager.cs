@@ -37,5 +37,12 @@ namespace SingleInstanceExample
             return false;
         }
 
+        protected override void OnStartupNextInstance(StartupNextInstanceEventArgs eventArgs)
+        {
+            base.OnStartupNextInstance(eventArgs);
+            // Bring the running tool to the front instead of opening another window.
+            this.Application.Activate();
+        }
+
     }
 }

@@ -747,7 +747,7 @@ namespace Restore.Model
                                 }
                                 restoreStudy.PatientNameSingle = fullName;
                                 restoreStudy.StudyDate = dataRow["STUDY_DATE"] == DBNull.Value ? string.Empty : string.Format("{0:yyyy/MM/dd}", dataRow["STUDY_DATE"]);
-                                restoreStudy.StudyTime = dataRow["STUDY_TIME"] == DBNull.Value ? string.Empty : string.Format("{0:hh:mm:ss}", dataRow["STUDY_TIME"]);
+                                restoreStudy.StudyTime = dataRow["STUDY_TIME"] == DBNull.Value ? string.Empty : string.Format("{0:HH:mm:ss}", dataRow["STUDY_TIME"]);
                                 restoreStudy.AccessionNo = dataRow["ACCESSION_NO"] == DBNull.Value ? string.Empty : dataRow["ACCESSION_NO"].ToString();
                                 restoreStudy.ImageCount = dataRow["READED_IMAGE_COUNT"] == DBNull.Value ? 0 : Convert.ToInt32(dataRow["READED_IMAGE_COUNT"]);
                                 restoreStudy.Status = dataRow["STATUS"] == DBNull.Value ? 0 : Convert.ToInt32(dataRow["STATUS"]);

@@ -10,7 +10,7 @@ namespace Restore.Command {
         private readonly Action<object> action;
         #endregion 
 
-        #region Construcotr
+        #region Constructor
         public RelayCommand(Action<object> action)
         {
             this.action = action;

@@ -231,7 +231,7 @@ namespace Restore.Model
                 MessageBox.Show(_restoreViewModel.PatientTblXmlNotFoundMessage, _restoreViewModel.RestoreMessageBoxTitle, MessageBoxButton.OK);
             }
             this._restoreViewModel.IsInProgress = false;
-            MessageBox.Show(this._restoreViewModel.RestoreCompletedMessage, this._restoreViewModel.RestoreMessageBoxTitle, MessageBoxButton.OK);
+            MessageBox.Show(e.Error == null ? this._restoreViewModel.RestoreCompletedMessage : e.Error.Message, this._restoreViewModel.RestoreMessageBoxTitle, MessageBoxButton.OK);
             Reset();
             _restoreViewModel.EnableControls();
         }
@@ -963,6 +963,11 @@ namespace Restore.Model
                         break;
                     }
                     i++;
+                }
+                // A file that is not one of the study's images has no new ID to take.
+                if (i >= newExposeImageInfoList.Count)
+                {
+                    continue;
                 }
                 newName = newExposeImageInfoList[i];
                 newName = newName + '.' + tokens.Last();

@@ -136,23 +136,17 @@ namespace Restore.Model
             /// </summary>
             public void RestorePatientTableFromLocalDB(string sourcePath)
             {
-                try
-                {
-                    var patientDBConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;" + "Data Source=" + sourcePath + @"\LocalDB.mdb;User Id=;Password=;";
-                    var patientQueryResource = "SELECT * FROM PATIENT_TBL";
-                    SourceDBConnection = new OleDbConnection(patientDBConnectionString);
-                    SourceDBCommand = new OleDbCommand();
-                    SourceDBCommand.Connection = SourceDBConnection;
-                    SourceDBCommand.CommandText = patientQueryResource;
+                var patientDBConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;" + "Data Source=" + sourcePath + @"\LocalDB.mdb;User Id=;Password=;";
+                var patientQueryResource = "SELECT * FROM PATIENT_TBL";
+                SourceDBConnection = new OleDbConnection(patientDBConnectionString);
+                SourceDBCommand = new OleDbCommand();
+                SourceDBCommand.Connection = SourceDBConnection;
+                SourceDBCommand.CommandText = patientQueryResource;
 
-                    var sourcePatientTable = new DataTable();
-                    sourcePatientTable = ReadDB(SourceDBCommand);
+                var sourcePatientTable = new DataTable();
+                sourcePatientTable = ReadDB(SourceDBCommand);
 
-                    ResorePatientDB(sourcePatientTable, "PATIENT_TBL");
-                }
-                catch (System.Exception)
-                {
-                }
+                ResorePatientDB(sourcePatientTable, "PATIENT_TBL");
             }
 
             public ObservableCollection<Study> GetCompletedStudies(string queryString)
@@ -213,7 +207,7 @@ namespace Restore.Model
                         study.PatientNameSingle = patientNameString;
 
                         study.StudyDate = dataRow["STUDY_DATE"] == DBNull.Value ? string.Empty : string.Format("{0:yyyy/MM/dd}", dataRow["STUDY_DATE"]);
-                        study.StudyTime = dataRow["STUDY_TIME"] == DBNull.Value ? string.Empty : string.Format("{0:hh:mm:ss}", dataRow["STUDY_TIME"]);
+                        study.StudyTime = dataRow["STUDY_TIME"] == DBNull.Value ? string.Empty : string.Format("{0:HH:mm:ss}", dataRow["STUDY_TIME"]);
                         study.AccessionNo = dataRow["ACCESSION_NO"] == DBNull.Value ? string.Empty : dataRow["ACCESSION_NO"].ToString();
                         study.ImageCount = dataRow["IMAGE_COUNT"] == DBNull.Value ? 0 : Convert.ToInt32(dataRow["IMAGE_COUNT"]);
 
@@ -221,9 +215,6 @@ namespace Restore.Model
                     }
 
                     dataReader.Dispose();
-                }
-                catch (System.Exception)
-                {
                 }
                 finally
                 {
@@ -245,9 +236,6 @@ namespace Restore.Model
 
                     dataTable.Load(dataReader);
                     dataReader.Dispose();
-                }
-                catch (System.Exception)
-                {
                 }
                 finally
                 {
@@ -327,9 +315,6 @@ namespace Restore.Model
 
                     OLEDBCommand.Connection.Close();
                 }
-                catch (System.Exception)
-                {
-                }
                 finally
                 {
                     OLEDBCommand.Parameters.Clear();
@@ -355,84 +340,72 @@ namespace Restore.Model
 
             public void XMLToPatientDB(string filePath, string tableName, string patientLid, string patientId, string studyId)
             {
-                try
-                {
-                    var dataAdapter = new OleDbDataAdapter("SELECT * FROM " + tableName, OLEDBConnection);
-                    var commandBuilder = new OleDbCommandBuilder(dataAdapter);
-                    var dataSet = new DataSet();
-                    dataSet.ReadXml(filePath, XmlReadMode.ReadSchema);
+                var dataAdapter = new OleDbDataAdapter("SELECT * FROM " + tableName, OLEDBConnection);
+                var commandBuilder = new OleDbCommandBuilder(dataAdapter);
+                var dataSet = new DataSet();
+                dataSet.ReadXml(filePath, XmlReadMode.ReadSchema);
 
-                    var dataTable = dataSet.Tables[tableName];
-                    if (tableName== "PATIENT_TBL")
-                    {
-                        var datarow = GetPatientInfoFromPatientXml(dataTable, patientLid, patientId, studyId);
-                        if (!IsPatientIDExists(datarow[0]["PATIENT_ID"].ToString()))
-                        {
-                            dataAdapter.Update(datarow);
-                        }
-                    }
-                }
-                catch (System.Exception)
+                var dataTable = dataSet.Tables[tableName];
+                if (tableName== "PATIENT_TBL")
                 {
+                    var datarow = GetPatientInfoFromPatientXml(dataTable, patientLid, patientId, studyId);
+                    if (!IsPatientIDExists(datarow[0]["PATIENT_ID"].ToString()))
+                    {
+                        dataAdapter.Update(datarow);
+                    }
                 }
             }
 
 
             public void XMLToDB(string filePath, string tableName, string studyInstanceID)
             {
-                try
+                var dataAdapter = new OleDbDataAdapter("SELECT * FROM " + tableName, OLEDBConnection);
+                var commandBuilder = new OleDbCommandBuilder(dataAdapter);
+                var dataSet = new DataSet();
+                dataSet.ReadXml(filePath, XmlReadMode.ReadSchema);
+
+                var dataTable = dataSet.Tables[tableName];
+
+                if (tableName == "PERFORMED_PROCEDURE_STEP_TBL")
                 {
-                    var dataAdapter = new OleDbDataAdapter("SELECT * FROM " + tableName, OLEDBConnection);
-                    var commandBuilder = new OleDbCommandBuilder(dataAdapter);
-                    var dataSet = new DataSet();
-                    dataSet.ReadXml(filePath, XmlReadMode.ReadSchema);
-
-                    var dataTable = dataSet.Tables[tableName];
-
-                    if (tableName == "PERFORMED_PROCEDURE_STEP_TBL")
-                    {
-                        UpdatePerformedProcedureStepTbl(dataTable);
-                        dataAdapter.Update(dataSet, tableName);
-                        GetOldIDList(dataTable, tableName);
-                        GetNewIDList(studyInstanceID, "", null, tableName);
-                    }
-
-                    if (tableName == "PERFORMED_SERIES_SQ_TBL")
-                    {
-                        GetOldIDList(dataTable, tableName);
-                        var updatedDataTable = SetNewPerformedLID(dataTable);
-                        dataAdapter.Update(updatedDataTable);
-                        GetNewIDList(string.Empty, _newPerformedPSLID, null, tableName);
-                    }
-
-                    if (tableName == "PERFORMED_CODE_SQ_TBL")
-                    {
-                        GetOldIDList(dataTable, tableName);
-                        var updatedDataTable = SetNewPerformedLID(dataTable);
-                        dataAdapter.Update(updatedDataTable);
-                        GetNewIDList(string.Empty, _newPerformedPSLID, null, tableName);
-                    }
-
-                    if (tableName == "EXPOSURE_KEY_TBL")
-                    {
-                        var updatedDataTable = SetNewPerformedCodeSQLID(dataTable);
-                        dataAdapter.Update(updatedDataTable);
-                        GetNewIDList(string.Empty, string.Empty, _newExposureKeyLID, tableName);
-                    }
-
-                    if (tableName == "EXPOSE_IMAGE_INFO_TBL")
-                    {
-                        GetOldIDList(dataTable, tableName);
-                        var updatedDataTable = SetNewExposureKeyLID(dataTable);
-                        CreateExposeImageInfoInsertQuery(updatedDataTable);
-                        GetNewIDList(string.Empty, string.Empty, _newExposureKeyLID, tableName);
-                    }
-
-                       
+                    UpdatePerformedProcedureStepTbl(dataTable);
+                    dataAdapter.Update(dataSet, tableName);
+                    GetOldIDList(dataTable, tableName);
+                    GetNewIDList(studyInstanceID, "", null, tableName);
                 }
-                catch (System.Exception)
+
+                if (tableName == "PERFORMED_SERIES_SQ_TBL")
                 {
+                    GetOldIDList(dataTable, tableName);
+                    var updatedDataTable = SetNewPerformedLID(dataTable);
+                    dataAdapter.Update(updatedDataTable);
+                    GetNewIDList(string.Empty, _newPerformedPSLID, null, tableName);
                 }
+
+                if (tableName == "PERFORMED_CODE_SQ_TBL")
+                {
+                    GetOldIDList(dataTable, tableName);
+                    var updatedDataTable = SetNewPerformedLID(dataTable);
+                    dataAdapter.Update(updatedDataTable);
+                    GetNewIDList(string.Empty, _newPerformedPSLID, null, tableName);
+                }
+
+                if (tableName == "EXPOSURE_KEY_TBL")
+                {
+                    var updatedDataTable = SetNewPerformedCodeSQLID(dataTable);
+                    dataAdapter.Update(updatedDataTable);
+                    GetNewIDList(string.Empty, string.Empty, _newExposureKeyLID, tableName);
+                }
+
+                if (tableName == "EXPOSE_IMAGE_INFO_TBL")
+                {
+                    GetOldIDList(dataTable, tableName);
+                    var updatedDataTable = SetNewExposureKeyLID(dataTable);
+                    CreateExposeImageInfoInsertQuery(updatedDataTable);
+                    GetNewIDList(string.Empty, string.Empty, _newExposureKeyLID, tableName);
+                }
+
+                   
             }
 
             private DataRow[] GetPatientInfoFromPatientXml(DataTable dataTable, string patientLID, string patientId, string studyId)
@@ -445,76 +418,79 @@ namespace Restore.Model
 
             private void CreateExposeImageInfoInsertQuery(DataTable ExposeImageInfoTable)
             {
-                var DBConnection = new OleDbConnection(ConsoleDBConnectionString);
-                OleDbTransaction dbTransaction = null;
-                DBConnection.Open();
-                var cmd = DBConnection.CreateCommand();
-                dbTransaction = DBConnection.BeginTransaction();
-
-                foreach (DataRow row in ExposeImageInfoTable.Rows)
+                // Disposing the connection rolls back an insert that was not committed.
+                using (var DBConnection = new OleDbConnection(ConsoleDBConnectionString))
                 {
-                    var queryBuilder = new StringBuilder();
-                    queryBuilder.Append("INSERT INTO ");
-                    queryBuilder.Append(QuoteIdentifier(ExposeImageInfoTable.TableName));
-                    queryBuilder.Append(" (");
+                    OleDbTransaction dbTransaction = null;
+                    DBConnection.Open();
+                    var cmd = DBConnection.CreateCommand();
+                    dbTransaction = DBConnection.BeginTransaction();
 
-                    cmd.Parameters.Clear();
-
-                    var queryValue = new StringBuilder();
-                    queryValue.Append("VALUES(");
-
-                    foreach (DataColumn column in ExposeImageInfoTable.Columns)
+                    foreach (DataRow row in ExposeImageInfoTable.Rows)
                     {
-                        if (column.ColumnName == "EXPOSE_IMAGE_INFO_LID")
-                        {
-                            queryBuilder.Append("");
-                            queryValue.Append("");
-                        }
-                        else if (column.ColumnName != "ROWS")
-                        {
-                            queryBuilder.Append(QuoteIdentifier(column.ColumnName));
-                            queryBuilder.Append(",");
+                        var queryBuilder = new StringBuilder();
+                        queryBuilder.Append("INSERT INTO ");
+                        queryBuilder.Append(QuoteIdentifier(ExposeImageInfoTable.TableName));
+                        queryBuilder.Append(" (");
 
-                            if (Convert.ToString(row[column.ColumnName]) == string.Empty || Convert.ToString(row[column.ColumnName]) == "" || row[column.ColumnName] == DBNull.Value)
+                        cmd.Parameters.Clear();
+
+                        var queryValue = new StringBuilder();
+                        queryValue.Append("VALUES(");
+
+                        foreach (DataColumn column in ExposeImageInfoTable.Columns)
+                        {
+                            if (column.ColumnName == "EXPOSE_IMAGE_INFO_LID")
                             {
-                                queryValue.Append("null");
+                                queryBuilder.Append("");
+                                queryValue.Append("");
+                            }
+                            else if (column.ColumnName != "ROWS")
+                            {
+                                queryBuilder.Append(QuoteIdentifier(column.ColumnName));
+                                queryBuilder.Append(",");
+
+                                if (Convert.ToString(row[column.ColumnName]) == string.Empty || Convert.ToString(row[column.ColumnName]) == "" || row[column.ColumnName] == DBNull.Value)
+                                {
+                                    queryValue.Append("null");
+                                }
+                                else
+                                {
+                                    queryValue.Append("?");
+                                    AddInsertParameter(cmd, column, row[column.ColumnName]);
+                                }
+                                queryValue.Append(",");
                             }
                             else
                             {
+                                queryBuilder.Append(QuoteIdentifier(column.ColumnName));
+                                queryBuilder.Append(",");
                                 queryValue.Append("?");
                                 AddInsertParameter(cmd, column, row[column.ColumnName]);
+                                queryValue.Append(",");
                             }
-                            queryValue.Append(",");
+
                         }
-                        else
+                        queryValue = queryValue.Remove((queryValue.Length - 1), 1);
+                        queryValue.Append(")");
+
+                        queryBuilder = queryBuilder.Remove((queryBuilder.Length - 1), 1);
+                        queryBuilder.Append(") ");
+                        queryBuilder.Append(queryValue.ToString());
+
+
+                        if (dbTransaction != null)
                         {
-                            queryBuilder.Append(QuoteIdentifier(column.ColumnName));
-                            queryBuilder.Append(",");
-                            queryValue.Append("?");
-                            AddInsertParameter(cmd, column, row[column.ColumnName]);
-                            queryValue.Append(",");
+                            cmd.Transaction = dbTransaction;
                         }
 
-                    }
-                    queryValue = queryValue.Remove((queryValue.Length - 1), 1);
-                    queryValue.Append(")");
-
-                    queryBuilder = queryBuilder.Remove((queryBuilder.Length - 1), 1);
-                    queryBuilder.Append(") ");
-                    queryBuilder.Append(queryValue.ToString());
-
-
-                    if (dbTransaction != null)
-                    {
-                        cmd.Transaction = dbTransaction;
+                        cmd.CommandText = queryBuilder.ToString();
+                        cmd.ExecuteNonQuery();
                     }
 
-                    cmd.CommandText = queryBuilder.ToString();
-                    cmd.ExecuteNonQuery();
+                    dbTransaction.Commit();
+                    DBConnection.Close();
                 }
-
-                dbTransaction.Commit();
-                DBConnection.Close();
             }
 
             internal bool IsStudyExists(string filePath, string tableName)

@@ -776,6 +776,8 @@ namespace Restore.Model
             string zipFilePath = string.Empty;
             _tempZipFile = string.Empty;
             StudiesNotRestoredList.Clear();
+            // A restore that stopped on an error left its IDs behind.
+            ClearIDList();
             foreach (Study restoreStudy in selectedStudyList)
             {
                 restoreFlag = false;

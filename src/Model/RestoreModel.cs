@@ -135,14 +135,10 @@ namespace Restore.Model
         /// </summary>
         private void DeserializeXMLFile()
         {
-            try
+            XmlSerializer serializer = new XmlSerializer(typeof(RestoreToolDomainExtenderSetting));
+            using (FileStream file = new FileStream(_applicationRootPath + "\\Bin\\Platform\\Applications\\Plugins\\DomainExtenders\\RestoreDomainExtender\\" + "RestoreToolDomainExtenderSetting" + ".xml", FileMode.Open))
             {
-                XmlSerializer serializer = new XmlSerializer(typeof(RestoreToolDomainExtenderSetting));
-                FileStream file = new FileStream(_applicationRootPath + "\\Bin\\Platform\\Applications\\Plugins\\DomainExtenders\\RestoreDomainExtender\\" + "RestoreToolDomainExtenderSetting" + ".xml", FileMode.Open);
                 _restoreToolSetting = (RestoreToolDomainExtenderSetting)serializer.Deserialize(file);
-            }
-            catch (Exception)
-            {
             }
         }
 
@@ -342,12 +338,18 @@ namespace Restore.Model
                             int pos = sourceSetting.DicomClient
                                 .Select((value, index) => new { ItemName = value.ServiceName, ChannelNo = value.ChannelNo, Position = index })
                                 .Where(ite => ite.ItemName == serviceNode.ServiceName && ite.ChannelNo == serviceNode.ChannelNo)
-                                .First().Position;
+                                .Select(ite => ite.Position).DefaultIfEmpty(-1).First();
 
                             int pos1 = targetSetting.DicomClient
                                 .Select((value, index) => new { ItemName = value.ServiceName, ChannelNo = value.ChannelNo, Position = index })
                                 .Where(ite => ite.ItemName == serviceNode.ServiceName && ite.ChannelNo == serviceNode.ChannelNo)
-                                .First().Position;
+                                .Select(ite => ite.Position).DefaultIfEmpty(-1).First();
+
+                            // A service that either Client.xml lacks is left as it is.
+                            if (pos < 0 || pos1 < 0)
+                            {
+                                continue;
+                            }
 
                             targetSetting.DicomClient.RemoveAt(pos1);
                             targetSetting.DicomClient.Insert(pos1, sourceSetting.DicomClient[pos]);
@@ -380,7 +382,7 @@ namespace Restore.Model
                 _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 2;
                 return true;
             }
-            catch (FileNotFoundException)
+            catch (Exception ex) when (ex is FileNotFoundException || ex is DirectoryNotFoundException)
             {
                 return false;
 
@@ -545,13 +547,12 @@ namespace Restore.Model
         /// <param name="type"></param>
         private void InitializeFiles(string path, string type)
         {
-            try
+            path = _restoreToolSetting.InstallFolder + '\\' + path;
+            string[] csvFiles = Directory.GetFiles(path, "*" + ".csv");
+            foreach (string csvFile in csvFiles)
             {
-                path = _restoreToolSetting.InstallFolder + '\\' + path;
-                string[] csvFiles = Directory.GetFiles(path, "*" + ".csv");
-                foreach (string csvFile in csvFiles)
+                using (StreamReader setReader = new StreamReader(csvFile))
                 {
-                    StreamReader setReader = new StreamReader(csvFile);
                     while (!setReader.EndOfStream)
                     {
                         string line = setReader.ReadLine();
@@ -585,9 +586,6 @@ namespace Restore.Model
                         }
                     }
                 }
-            }
-            catch (Exception)
-            {
             }
         }
 
@@ -663,11 +661,13 @@ namespace Restore.Model
                     {
                         if (zipFile.Contains(type))
                         {
-                            zipObj = ZipFile.Read(zipFile);
-                            foreach (var e in zipObj)
+                            using (zipObj = ZipFile.Read(zipFile))
                             {
-                                e.Extract(workFolder, ExtractExistingFileAction.OverwriteSilently);
-                                _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
+                                foreach (var e in zipObj)
+                                {
+                                    e.Extract(workFolder, ExtractExistingFileAction.OverwriteSilently);
+                                    _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
+                                }
                             }
                         }
                     }
@@ -694,8 +694,10 @@ namespace Restore.Model
 
                 if (File.Exists(filename))
                 {
-                    zipFile = ZipFile.Read(filename);
-                    zipFile.ExtractAll(sourcePath, ExtractExistingFileAction.OverwriteSilently);
+                    using (zipFile = ZipFile.Read(filename))
+                    {
+                        zipFile.ExtractAll(sourcePath, ExtractExistingFileAction.OverwriteSilently);
+                    }
 
 
                     string fullName;
@@ -782,11 +784,13 @@ namespace Restore.Model
             {
                 restoreFlag = false;
                 zipFilePath = sourcePath + '\\' + restoreStudy.StudyInstanceUID + ".zip";
-                zipObj = ZipFile.Read(zipFilePath);
-                foreach (var e in zipObj)
+                using (zipObj = ZipFile.Read(zipFilePath))
                 {
-                    e.Extract(sourcePath, ExtractExistingFileAction.OverwriteSilently);
-                    _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
+                    foreach (var e in zipObj)
+                    {
+                        e.Extract(sourcePath, ExtractExistingFileAction.OverwriteSilently);
+                        _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
+                    }
                 }
                 string studyInstanceID = restoreStudy.StudyInstanceUID;
                 RestoreStudyDB(sourcePath + '\\' + restoreStudy.StudyInstanceUID, studyInstanceID, restoreStudy.StudyID, restoreStudy.PatientLID, restoreStudy.PatientID);
@@ -1002,11 +1006,13 @@ namespace Restore.Model
                     {
                         if (zipFile == z)
                         {
-                            zipObj = ZipFile.Read(z);
-                            foreach (var e in zipObj)
+                            using (zipObj = ZipFile.Read(z))
                             {
-                                e.Extract(workFolder, ExtractExistingFileAction.OverwriteSilently);
-                                _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
+                                foreach (var e in zipObj)
+                                {
+                                    e.Extract(workFolder, ExtractExistingFileAction.OverwriteSilently);
+                                    _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
+                                }
                             }
                             break;
                         }

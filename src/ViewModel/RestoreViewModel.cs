@@ -424,21 +424,21 @@ namespace Restore.ViewModel
             }
         }
         public string Setting { get { return _setting; } set { _setting = value; OnPropertyChanged("Setting"); } }
-        public string SettingFontName { get { return _settingFontName; } set { _settingFontName = value; OnPropertyChanged("OptionsFontname"); } }
-        public string SettingFontSize { get { return _settingFontSize; } set { _settingFontSize = value; OnPropertyChanged("OptionsFontsize"); } }
-        public string SettingMaxNumber { get { return _settingMaxNumber; } set { _settingMaxNumber = value; OnPropertyChanged("OptionsMaxnumber"); } }
+        public string SettingFontName { get { return _settingFontName; } set { _settingFontName = value; OnPropertyChanged("SettingFontName"); } }
+        public string SettingFontSize { get { return _settingFontSize; } set { _settingFontSize = value; OnPropertyChanged("SettingFontSize"); } }
+        public string SettingMaxNumber { get { return _settingMaxNumber; } set { _settingMaxNumber = value; OnPropertyChanged("SettingMaxNumber"); } }
         public string Data { get { return _data; } set { _data = value; OnPropertyChanged("Data"); } }
         public string DataFontName { get { return _dataFontName; } set { _dataFontName = value; OnPropertyChanged("DataFontName"); } }
         public string DataFontSize { get { return _dataFontSize; } set { _dataFontSize = value; OnPropertyChanged("DataFontSize"); } }
         public string DataMaxNumber { get { return _dataMaxNumber; } set { _dataMaxNumber = value; OnPropertyChanged("DataMaxNumber"); } }
         public string RestoreLocation { get { return _restoreLocation; } set { _restoreLocation = value; OnPropertyChanged("RestoreLocation"); } }
-        public string RestoreLocationFontName { get { return _restoreLocationFontName; } set { _restoreLocationFontName = value; OnPropertyChanged("RestoreLocationFontname"); } }
-        public string RestoreLocationFontSize { get { return _restoreLocationFontSize; } set { _restoreLocationFontSize = value; OnPropertyChanged("RestoreLocationFontsize"); } }
-        public string RestoreLocationMaxNumber { get { return _restoreLocationMaxNumber; } set { _restoreLocationMaxNumber = value; OnPropertyChanged("RestoreLocationMaxnumber"); } }
+        public string RestoreLocationFontName { get { return _restoreLocationFontName; } set { _restoreLocationFontName = value; OnPropertyChanged("RestoreLocationFontName"); } }
+        public string RestoreLocationFontSize { get { return _restoreLocationFontSize; } set { _restoreLocationFontSize = value; OnPropertyChanged("RestoreLocationFontSize"); } }
+        public string RestoreLocationMaxNumber { get { return _restoreLocationMaxNumber; } set { _restoreLocationMaxNumber = value; OnPropertyChanged("RestoreLocationMaxNumber"); } }
         public string Browse { get { return _browse; } set { _browse = value; OnPropertyChanged("Browse"); } }
-        public string BrowseFontName { get { return _browseFontName; } set { _browseFontName = value; OnPropertyChanged("BrowseFontname"); } }
-        public string BrowseFontSize { get { return _browseFontSize; } set { _browseFontSize = value; OnPropertyChanged("BrowseFontsize"); } }
-        public string BrowseMaxNumber { get { return _browseMaxNumber; } set { _browseMaxNumber = value; OnPropertyChanged("BrowseMaxnumber"); } }
+        public string BrowseFontName { get { return _browseFontName; } set { _browseFontName = value; OnPropertyChanged("BrowseFontName"); } }
+        public string BrowseFontSize { get { return _browseFontSize; } set { _browseFontSize = value; OnPropertyChanged("BrowseFontSize"); } }
+        public string BrowseMaxNumber { get { return _browseMaxNumber; } set { _browseMaxNumber = value; OnPropertyChanged("BrowseMaxNumber"); } }
         public string RestoreListTitle { get { return _restoreList; } set { _restoreList = value; OnPropertyChanged("RestoreListTitle"); } }
         public string RestoreListTitleFontName { get { return _restoreListFontName; } set { _restoreListFontName = value; OnPropertyChanged("RestoreListTitleFontName"); } }
         public string RestoreListTitleFontSize { get { return _restoreListFontSize; } set { _restoreListFontSize = value; OnPropertyChanged("RestoreListTitleFontSize"); } }

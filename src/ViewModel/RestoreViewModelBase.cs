@@ -36,9 +36,10 @@ namespace Restore.ViewModel
         /// <param name="propertyName">The property that has a new value.</param>
         protected virtual void OnPropertyChanged(string propertyName)
         {
-            // A name that is not a public property of this object raises no event at all, so a
-            // misspelt name fails silently.
-            if (!this.VerifyPropertyName(propertyName))
+            // A null or empty name says that all properties changed. Any other name that is not a
+            // public property of this object raises no event at all, so a misspelt name fails
+            // silently.
+            if (!string.IsNullOrEmpty(propertyName) && !this.VerifyPropertyName(propertyName))
                 return;
             // Checking for null first avoids calling the event when nothing is subscribed.
             if (PropertyChanged != null)

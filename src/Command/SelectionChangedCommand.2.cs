@@ -36,15 +36,17 @@ namespace Restore.Command {
             // On anything other than a Selector the command is stored but never run.
             if (selector == null) return;
 
-            var oldCommand = e.OldValue as ICommand;
             var newCommand = e.NewValue as ICommand;
 
-            // A handler is hooked only the first time a command is set; replacing or clearing it
-            // later leaves the first command attached.
-            if (oldCommand != null || newCommand == null) return;
+            // One handler while a command is set, none once it is cleared; the handler runs
+            // whichever command is set now.
+            selector.SelectionChanged -= OnSelectionChanged;
+            if (newCommand != null) selector.SelectionChanged += OnSelectionChanged;
+        }
 
-            // The lambda holds this command, and no code here ever removes the handler.
-            selector.SelectionChanged += (o, args) => newCommand.Execute(args);
+        private static void OnSelectionChanged(object sender, SelectionChangedEventArgs args)
+        {
+            ((ICommand)((Selector)sender).GetValue(BindProperty)).Execute(args);
         }
 
     }

@@ -598,7 +598,8 @@ namespace Restore.Model
         {
             try
             {
-                if (File.Exists(destination))
+                // The install's file is deleted only when the backup holds one to put in its place.
+                if (File.Exists(destination) && File.Exists(source))
                 {
                     File.SetAttributes(destination, FileAttributes.Normal);
                     File.Delete(destination);

@@ -972,7 +972,7 @@ namespace Restore.Model
                     i++;
                 }
                 // A file that is not one of the study's images has no new ID to take.
-                if (i >= newExposeImageInfoList.Count)
+                if (i == oldExposeImageInfoList.Count)
                 {
                     continue;
                 }

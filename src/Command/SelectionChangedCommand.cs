@@ -16,7 +16,7 @@ namespace Restore.Command {
         private readonly Action<List<T>, List<T>> action;
         #endregion 
 
-        #region Construcotr
+        #region Constructor
         public SelectionChangedCommand(Action<List<T>, List<T>> action)
         {
             this.action = action;

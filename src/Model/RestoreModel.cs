@@ -26,7 +26,6 @@ namespace Restore.Model
         private string _tempZipFile;
         private DBAccessor _accessDB;
         private string _applicationRootPath = Path.GetFullPath("..");
-        private string soureClientFilePath;
         private bool restoreFlag;
         private bool _restoreDBSuccess;
 
@@ -556,26 +555,25 @@ namespace Restore.Model
                     while (!setReader.EndOfStream)
                     {
                         string line = setReader.ReadLine();
-                        string[] arrline = line.Split(',');
-                        string bkup = arrline[0];
-                        string src = _restoreToolSetting.InstallFolder + '\\' + arrline[1].ToString();
-                        string dest = _restoreViewModel.BrowsePath + '\\' + type + '\\' + arrline[1].ToString();
+                        string[] fields = line.Split(',');
+                        string kind = fields[0];
+                        string installedPath = _restoreToolSetting.InstallFolder + '\\' + fields[1];
+                        string backupPath = _restoreViewModel.BrowsePath + '\\' + type + '\\' + fields[1];
 
-                        if (dest.Contains("Client.xml"))
+                        if (backupPath.Contains("Client.xml"))
                         {
-                            soureClientFilePath = dest;
-                            RestoreDicomSettings(soureClientFilePath);
+                            RestoreDicomSettings(backupPath);
                         }
                         else
                         {
-                            switch (bkup.ToLower())
+                            switch (kind.ToLower())
                             {
                                 case "f":
-                                    OverWriteSettings(dest, src);
+                                    OverWriteSettings(backupPath, installedPath);
                                     break;
                                 case "d":
-                                    DirectoryInfo diSource = new DirectoryInfo(dest);
-                                    DirectoryInfo diDestination = new DirectoryInfo(src);
+                                    DirectoryInfo diSource = new DirectoryInfo(backupPath);
+                                    DirectoryInfo diDestination = new DirectoryInfo(installedPath);
 
                                     OverWriteAllSettings(diSource, diDestination);
                                     break;

@@ -137,16 +137,15 @@ namespace Restore.Model
             public void RestorePatientTableFromLocalDB(string sourcePath)
             {
                 var patientDBConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;" + "Data Source=" + sourcePath + @"\LocalDB.mdb;User Id=;Password=;";
-                var patientQueryResource = "SELECT * FROM PATIENT_TBL";
+                var patientQuery = "SELECT * FROM PATIENT_TBL";
                 SourceDBConnection = new OleDbConnection(patientDBConnectionString);
                 SourceDBCommand = new OleDbCommand();
                 SourceDBCommand.Connection = SourceDBConnection;
-                SourceDBCommand.CommandText = patientQueryResource;
+                SourceDBCommand.CommandText = patientQuery;
 
-                var sourcePatientTable = new DataTable();
-                sourcePatientTable = ReadDB(SourceDBCommand);
+                var sourcePatientTable = ReadDB(SourceDBCommand);
 
-                ResorePatientDB(sourcePatientTable, "PATIENT_TBL");
+                RestorePatientDB(sourcePatientTable, "PATIENT_TBL");
             }
 
             public ObservableCollection<Study> GetCompletedStudies(string queryString)
@@ -224,22 +223,22 @@ namespace Restore.Model
                 return studies;
             }
 
-            public DataTable ReadDB(OleDbCommand OLEDBCommand)
+            public DataTable ReadDB(OleDbCommand command)
             {
                 var dataTable = new DataTable();
                 dataTable.Locale = CultureInfo.InvariantCulture;
-                OLEDBCommand.Connection.Open();
+                command.Connection.Open();
 
                 try
                 {
-                    var dataReader = OLEDBCommand.ExecuteReader();
+                    var dataReader = command.ExecuteReader();
 
                     dataTable.Load(dataReader);
                     dataReader.Dispose();
                 }
                 finally
                 {
-                    OLEDBCommand.Connection.Close();
+                    command.Connection.Close();
                 }
 
                 return dataTable;
@@ -248,7 +247,7 @@ namespace Restore.Model
             /// <summary>
             ///     This function use to Restore Patient Database.
             /// </summary>
-            public void ResorePatientDB(DataTable PatientTableWrite, string tableName)
+            public void RestorePatientDB(DataTable PatientTableWrite, string tableName)
             {
 
                 string patientID;
@@ -410,10 +409,8 @@ namespace Restore.Model
 
             private DataRow[] GetPatientInfoFromPatientXml(DataTable dataTable, string patientLID, string patientId, string studyId)
             {
-                var updatePersonalInformation = new DataTable();
                 var query = "PATIENT_LID = " + patientLID + " AND PATIENT_ID = '" + EscapeSqlString(patientId) + "'";
-                var query1 = dataTable.Select(query);
-                return query1;
+                return dataTable.Select(query);
             }
 
             private void CreateExposeImageInfoInsertQuery(DataTable ExposeImageInfoTable)
@@ -493,9 +490,9 @@ namespace Restore.Model
                 }
             }
 
-            internal bool IsStudyExists(string filePath, string tableName)
+            internal bool IsNewStudy(string filePath, string tableName)
             {
-                bool im;
+                bool isNew;
                 var dataSet = new DataSet();
                 dataSet.ReadXml(filePath, XmlReadMode.ReadSchema);
 
@@ -505,49 +502,47 @@ namespace Restore.Model
                 OpenDBConnection();
                 OleDbDataReader dataReader;
                 var query = "SELECT STUDY_ID FROM PERFORMED_PROCEDURE_STEP_TBL WHERE STUDY_ID = '" + EscapeSqlString(_studyID) + "'";
-                var parameter = new OleDbParameter();
                 OLEDBCommand.CommandText = query;
                 OLEDBCommand.CommandType = CommandType.Text;
                 dataReader = OLEDBCommand.ExecuteReader();
 
                 if (dataReader.HasRows)
                 {
-                    im = false;
+                    isNew = false;
                 }
                 else
                 {
-                    im = true;
+                    isNew = true;
                 }
 
                 dataReader.Close();
                 CloseDBConnection();
-                return im;
+                return isNew;
             }
 
             private bool IsPatientIDExists(string patientID)
             {
-                bool im = false;
+                bool exists = false;
 
                 try
                 {
                     OpenDBConnection();
                     OleDbDataReader dataReader;
                     var query = "SELECT PATIENT_ID FROM PATIENT_TBL WHERE PATIENT_ID = '" + EscapeSqlString(patientID) + "'";
-                    var parameter = new OleDbParameter();
                     OLEDBCommand.CommandText = query;
                     OLEDBCommand.CommandType = CommandType.Text;
                     dataReader = OLEDBCommand.ExecuteReader();
                     if (dataReader.HasRows)
                     {
-                        im = true;
+                        exists = true;
                     }
                     else
                     {
-                        im = false;
+                        exists = false;
                     }
 
                     dataReader.Close();
-                    return im;
+                    return exists;
 
                 }
                 catch (System.Exception)
@@ -558,7 +553,7 @@ namespace Restore.Model
                     CloseDBConnection();
                 }
                 
-                return im;
+                return exists;
 
             }
 
@@ -616,7 +611,6 @@ namespace Restore.Model
                 {
                     OpenDBConnection();
                     query = "SELECT PATIENT_LID FROM PATIENT_TBL WHERE PATIENT_ID = '" + EscapeSqlString(patientID) + "'";
-                    var parameter = new OleDbParameter();
                     OLEDBCommand.CommandText = query;
                     OLEDBCommand.CommandType = CommandType.Text;
                     _patientLID = Convert.ToString(OLEDBCommand.ExecuteScalar());
@@ -744,7 +738,6 @@ namespace Restore.Model
                 {
                     OpenDBConnection();
                     query = "SELECT MAX(EXPOSE_IMAGE_INFO_LID) FROM EXPOSE_IMAGE_INFO_TBL";
-                    var parameter = new OleDbParameter();
                     OLEDBCommand.CommandText = query;
                     OLEDBCommand.CommandType = CommandType.Text;
                     _maxExposeImageInfoLID = Convert.ToInt16(OLEDBCommand.ExecuteScalar());
@@ -804,7 +797,7 @@ namespace Restore.Model
                 }
             }
 
-            private void GetNewIDList(string studyInstanceID, string newPerformedPSLID, List<string> newExpoureKeyLID, string tableName)
+            private void GetNewIDList(string studyInstanceID, string newPerformedPSLID, List<string> newExposureKeyLID, string tableName)
             {
                 OleDbDataReader dataReader;
                 var query = string.Empty;
@@ -840,9 +833,9 @@ namespace Restore.Model
                     }
                     else
                     {
-                        foreach (string _newExposureKeyLID in newExpoureKeyLID)
+                        foreach (string exposureKeyLID in newExposureKeyLID)
                         {
-                            querystr.Append(_newExposureKeyLID);
+                            querystr.Append(exposureKeyLID);
                             querystr.Append(" ,");                        
                         }
                         querystr.Remove((querystr.Length - 1), 1);
@@ -850,7 +843,6 @@ namespace Restore.Model
                             
                         query = "SELECT EXPOSE_IMAGE_INFO_LID FROM EXPOSE_IMAGE_INFO_TBL WHERE EXPOSURE_KEY_LID in (" + querystr;
                     }
-                    var parameter = new OleDbParameter();
                     OLEDBCommand.CommandText = query;
                     OLEDBCommand.CommandType = CommandType.Text;
                     dataReader = OLEDBCommand.ExecuteReader();

@@ -376,7 +376,7 @@ namespace Restore.Model
 
                 _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
 
-                _accessDB.ResorePatientDB(datatable, "PATIENT_TBL");
+                _accessDB.RestorePatientDB(datatable, "PATIENT_TBL");
 
                 _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 2;
                 return true;
@@ -835,7 +835,7 @@ namespace Restore.Model
             string table3 = sourcePath + '\\' + "EXPOSURE_KEY_TBL" + '.' + "xml";
             string table4 = sourcePath + '\\' + "EXPOSE_IMAGE_INFO_TBL" + '.' + "xml";
 
-            restoreFlag = _accessDB.IsStudyExists(table, "PERFORMED_PROCEDURE_STEP_TBL");
+            restoreFlag = _accessDB.IsNewStudy(table, "PERFORMED_PROCEDURE_STEP_TBL");
             if (restoreFlag && _accessDB._ppsStatus > 1)
             {
                 _accessDB.XMLToPatientDB(tablePath, "PATIENT_TBL", patientLID, patientID, studyID);

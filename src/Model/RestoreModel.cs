@@ -446,93 +446,63 @@ namespace Restore.Model
 
             foreach (TargetFileListFolders targetFolders in _restoreToolSetting.TargetFileListFolders)
             {
-                foreach (Folder folderList in targetFolders.FolderList)
+                foreach (Folder folder in targetFolders.FolderList)
                 {
-                    if (folderList.Role == role && folderList.Type == type)
+                    if (folder.Role == role && folder.Type == type)
                     {
-                        Setting note = new Setting();
-                        note.SettingName = folderList.Name;
-                        note.SettingRole = folderList.Role;
-                        note.SettingType = folderList.Type;
-                        note.SettingPath = folderList.Path;
-                        note.ServiceInfo = new List<ServiceSetting>();
+                        Setting setting = new Setting();
+                        setting.SettingName = folder.Name;
+                        setting.SettingRole = folder.Role;
+                        setting.SettingType = folder.Type;
+                        setting.SettingPath = folder.Path;
+                        setting.ServiceInfo = new List<ServiceSetting>();
 
-                        switch (note.SettingName)
+                        switch (setting.SettingName)
                         {
                             case "RIS-IN":
-                                ServiceSetting rs1 = new ServiceSetting("mwmscu", 1);
-                                note.ServiceInfo.Add(rs1);
-                                ServiceSetting rs2 = new ServiceSetting("mwmscu", 2);
-                                note.ServiceInfo.Add(rs2);
-                                ServiceSetting rs5 = new ServiceSetting("detachscuget", 1);
-                                note.ServiceInfo.Add(rs5);
-                                ServiceSetting rs7 = new ServiceSetting("detachscuget", 2);
-                                note.ServiceInfo.Add(rs7);
+                                setting.ServiceInfo.Add(new ServiceSetting("mwmscu", 1));
+                                setting.ServiceInfo.Add(new ServiceSetting("mwmscu", 2));
+                                setting.ServiceInfo.Add(new ServiceSetting("detachscuget", 1));
+                                setting.ServiceInfo.Add(new ServiceSetting("detachscuget", 2));
                                 break;
                             case "RIS-OUT":
-                                ServiceSetting rs3 = new ServiceSetting("mppsscu", 1);
-                                note.ServiceInfo.Add(rs3);
-                                ServiceSetting rs4 = new ServiceSetting("mppsscu", 2);
-                                note.ServiceInfo.Add(rs4);
-                                ServiceSetting rs6 = new ServiceSetting("detachscuput", 1);
-                                note.ServiceInfo.Add(rs6);
-                                ServiceSetting rs9 = new ServiceSetting("detachscuput", 2);
-                                note.ServiceInfo.Add(rs9);
+                                setting.ServiceInfo.Add(new ServiceSetting("mppsscu", 1));
+                                setting.ServiceInfo.Add(new ServiceSetting("mppsscu", 2));
+                                setting.ServiceInfo.Add(new ServiceSetting("detachscuput", 1));
+                                setting.ServiceInfo.Add(new ServiceSetting("detachscuput", 2));
                                 break;
                             case "PRINTER":
-                                ServiceSetting rs10 = new ServiceSetting("printscu", 1);
-                                note.ServiceInfo.Add(rs10);
-                                ServiceSetting rs11 = new ServiceSetting("printscu", 2);
-                                note.ServiceInfo.Add(rs11);
-                                ServiceSetting rs12 = new ServiceSetting("printscu", 3);
-                                note.ServiceInfo.Add(rs12);
-                                ServiceSetting rs13 = new ServiceSetting("printnevent", 1);
-                                note.ServiceInfo.Add(rs13);
-                                ServiceSetting rs14 = new ServiceSetting("printnevent", 2);
-                                note.ServiceInfo.Add(rs14);
-                                ServiceSetting rs15 = new ServiceSetting("printnevent", 3);
-                                note.ServiceInfo.Add(rs15);
+                                setting.ServiceInfo.Add(new ServiceSetting("printscu", 1));
+                                setting.ServiceInfo.Add(new ServiceSetting("printscu", 2));
+                                setting.ServiceInfo.Add(new ServiceSetting("printscu", 3));
+                                setting.ServiceInfo.Add(new ServiceSetting("printnevent", 1));
+                                setting.ServiceInfo.Add(new ServiceSetting("printnevent", 2));
+                                setting.ServiceInfo.Add(new ServiceSetting("printnevent", 3));
                                 break;
                             case "HOST":
-                                ServiceSetting service1 = new ServiceSetting("scscuput", 1);
-                                note.ServiceInfo.Add(service1);
-                                ServiceSetting service2 = new ServiceSetting("scscuput", 2);
-                                note.ServiceInfo.Add(service2);
-                                ServiceSetting service3 = new ServiceSetting("scscuput", 3);
-                                note.ServiceInfo.Add(service3);
-                                ServiceSetting service4 = new ServiceSetting("scscuput", 4);
-                                note.ServiceInfo.Add(service4);
-                                ServiceSetting service5 = new ServiceSetting("scscuput", 5);
-                                note.ServiceInfo.Add(service5);
-                                ServiceSetting service6 = new ServiceSetting("storagescu", 1);
-                                note.ServiceInfo.Add(service6);
-                                ServiceSetting service7 = new ServiceSetting("storagescu", 2);
-                                note.ServiceInfo.Add(service7);
-                                ServiceSetting service8 = new ServiceSetting("storagescu", 3);
-                                note.ServiceInfo.Add(service8);
-                                ServiceSetting service9 = new ServiceSetting("storagescu", 4);
-                                note.ServiceInfo.Add(service9);
-                                ServiceSetting service10 = new ServiceSetting("storagescu", 5);
-                                note.ServiceInfo.Add(service10);
-                                ServiceSetting service11 = new ServiceSetting("scscuget", 1);
-                                note.ServiceInfo.Add(service11);
-                                ServiceSetting service12 = new ServiceSetting("scscuget", 2);
-                                note.ServiceInfo.Add(service12);
-                                ServiceSetting service13 = new ServiceSetting("scscuget", 3);
-                                note.ServiceInfo.Add(service13);
-                                ServiceSetting service14 = new ServiceSetting("scscuget", 4);
-                                note.ServiceInfo.Add(service14);
-                                ServiceSetting service15 = new ServiceSetting("scscuget", 5);
-                                note.ServiceInfo.Add(service15);
+                                setting.ServiceInfo.Add(new ServiceSetting("scscuput", 1));
+                                setting.ServiceInfo.Add(new ServiceSetting("scscuput", 2));
+                                setting.ServiceInfo.Add(new ServiceSetting("scscuput", 3));
+                                setting.ServiceInfo.Add(new ServiceSetting("scscuput", 4));
+                                setting.ServiceInfo.Add(new ServiceSetting("scscuput", 5));
+                                setting.ServiceInfo.Add(new ServiceSetting("storagescu", 1));
+                                setting.ServiceInfo.Add(new ServiceSetting("storagescu", 2));
+                                setting.ServiceInfo.Add(new ServiceSetting("storagescu", 3));
+                                setting.ServiceInfo.Add(new ServiceSetting("storagescu", 4));
+                                setting.ServiceInfo.Add(new ServiceSetting("storagescu", 5));
+                                setting.ServiceInfo.Add(new ServiceSetting("scscuget", 1));
+                                setting.ServiceInfo.Add(new ServiceSetting("scscuget", 2));
+                                setting.ServiceInfo.Add(new ServiceSetting("scscuget", 3));
+                                setting.ServiceInfo.Add(new ServiceSetting("scscuget", 4));
+                                setting.ServiceInfo.Add(new ServiceSetting("scscuget", 5));
                                 break;
                             case "MEDIA":
-                                ServiceSetting service16 = new ServiceSetting("mediascu", 1);
-                                note.ServiceInfo.Add(service16);
+                                setting.ServiceInfo.Add(new ServiceSetting("mediascu", 1));
                                 break;
                             default:
                                 break;
                         }
-                        this._restoreViewModel.SettingListCollection.Add(note);
+                        this._restoreViewModel.SettingListCollection.Add(setting);
                         this._restoreViewModel.SettingListCollection = _restoreViewModel.SettingListCollection;
                     }
                 }

@@ -798,32 +798,32 @@ namespace Restore.Model
         /// <param name="patientID"></param>
         private void RestoreStudyDB(string sourcePath, string studyInstanceID, string studyID, string patientLID, string patientID)
         {
-            string tablePath = _restoreViewModel.BrowsePath + "\\StudyInfo\\PATIENT_TBL.xml";
-            string table = sourcePath + '\\' + "PERFORMED_PROCEDURE_STEP_TBL" + '.' + "xml";
-            string table1 = sourcePath + '\\' + "PERFORMED_SERIES_SQ_TBL" + '.' + "xml";
-            string table2 = sourcePath + '\\' + "PERFORMED_CODE_SQ_TBL" + '.' + "xml";
-            string table3 = sourcePath + '\\' + "EXPOSURE_KEY_TBL" + '.' + "xml";
-            string table4 = sourcePath + '\\' + "EXPOSE_IMAGE_INFO_TBL" + '.' + "xml";
+            string patientTablePath = _restoreViewModel.BrowsePath + "\\StudyInfo\\PATIENT_TBL.xml";
+            string performedProcedureStepTablePath = sourcePath + "\\PERFORMED_PROCEDURE_STEP_TBL.xml";
+            string performedSeriesTablePath = sourcePath + "\\PERFORMED_SERIES_SQ_TBL.xml";
+            string performedCodeTablePath = sourcePath + "\\PERFORMED_CODE_SQ_TBL.xml";
+            string exposureKeyTablePath = sourcePath + "\\EXPOSURE_KEY_TBL.xml";
+            string exposeImageInfoTablePath = sourcePath + "\\EXPOSE_IMAGE_INFO_TBL.xml";
 
-            restoreFlag = _accessDB.IsNewStudy(table, "PERFORMED_PROCEDURE_STEP_TBL");
+            restoreFlag = _accessDB.IsNewStudy(performedProcedureStepTablePath, "PERFORMED_PROCEDURE_STEP_TBL");
             if (restoreFlag && _accessDB._ppsStatus > 1)
             {
-                _accessDB.XMLToPatientDB(tablePath, "PATIENT_TBL", patientLID, patientID, studyID);
+                _accessDB.XMLToPatientDB(patientTablePath, "PATIENT_TBL", patientLID, patientID, studyID);
                 _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
 
-                _accessDB.XMLToDB(table, "PERFORMED_PROCEDURE_STEP_TBL", studyInstanceID);
+                _accessDB.XMLToDB(performedProcedureStepTablePath, "PERFORMED_PROCEDURE_STEP_TBL", studyInstanceID);
                 _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
 
-                _accessDB.XMLToDB(table1, "PERFORMED_SERIES_SQ_TBL", studyInstanceID);
+                _accessDB.XMLToDB(performedSeriesTablePath, "PERFORMED_SERIES_SQ_TBL", studyInstanceID);
                 _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
 
-                _accessDB.XMLToDB(table2, "PERFORMED_CODE_SQ_TBL", studyInstanceID);
+                _accessDB.XMLToDB(performedCodeTablePath, "PERFORMED_CODE_SQ_TBL", studyInstanceID);
                 _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
 
-                _accessDB.XMLToDB(table3, "EXPOSURE_KEY_TBL", studyInstanceID);
+                _accessDB.XMLToDB(exposureKeyTablePath, "EXPOSURE_KEY_TBL", studyInstanceID);
                 _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
 
-                _accessDB.XMLToDB(table4, "EXPOSE_IMAGE_INFO_TBL", studyInstanceID);
+                _accessDB.XMLToDB(exposeImageInfoTablePath, "EXPOSE_IMAGE_INFO_TBL", studyInstanceID);
                 _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
             }
             else if (!restoreFlag)

@@ -21,8 +21,7 @@ namespace Restore.Model
         private Restore.View.RestoreView _restoreView;
         private RestoreViewModel _restoreViewModel;
         private RestoreToolDomainExtenderSetting _restoreToolSetting;
-        private ZipFile zipObj;
-        private const double count = 7000;
+        private const double ProgressMax = 7000;
         private string _tempZipFile;
         private DBAccessor _accessDB;
         private string _applicationRootPath = Path.GetFullPath("..");
@@ -94,8 +93,7 @@ namespace Restore.Model
         {
             Role = role;
 
-            LocalizeDictionary localDictionary = new LocalizeDictionary();
-            localDictionary = LoadSetting();
+            LocalizeDictionary localDictionary = LoadSetting();
             DeserializeXMLFile();
             _restoreView = new Restore.View.RestoreView();
             _restoreViewModel = new Restore.ViewModel.RestoreViewModel(this, localDictionary);
@@ -184,9 +182,9 @@ namespace Restore.Model
         }
 
         /// <summary>
-        /// Method to Intialize the XML file.
+        /// Method to start the restore.
         /// </summary>
-        internal void InitializeXML()
+        internal void StartRestore()
         {
             IncrementProgressBackgroundWorker();
         }
@@ -247,7 +245,6 @@ namespace Restore.Model
         public void worker_DoWork(object sender, DoWorkEventArgs e)
         {
             string type = string.Empty;
-            Table tableConvert = new Table();
             _restoreViewModel.Max = 0;
 
             if (_restoreViewModel.IsStudyChecked)
@@ -260,7 +257,7 @@ namespace Restore.Model
             else if (_restoreViewModel.IsSettingChecked)
             {
                 type = "SettingFiles";
-                _restoreViewModel.Max = count;
+                _restoreViewModel.Max = ProgressMax;
                 InitializeSelectedSetting(this._role, type, _restoreViewModel.SelectedIndexList);
                 AdjustValue();
             }
@@ -271,13 +268,13 @@ namespace Restore.Model
                 ExtractAll(_restoreViewModel.BrowsePath, _restoreViewModel.BrowsePath, "DataFiles.zip");
                 if (Role == "User")
                 {
-                    _restoreViewModel.Max = count;
+                    _restoreViewModel.Max = ProgressMax;
                     _restoreDBSuccess = RestorePatientXML();
                     AdjustValue();
                 }
                 else
                 {
-                    _restoreViewModel.Max = count;
+                    _restoreViewModel.Max = ProgressMax;
                     _accessDB.RestorePatientTableFromLocalDB(_restoreViewModel.BrowsePath + "\\DataFiles\\Data\\DB");
                     AdjustValue();
                 }
@@ -296,25 +293,24 @@ namespace Restore.Model
         /// <returns></returns>
         private DicomClientSetting DeserializeDicomXml(string filepath)
         {
-            DicomClientSetting ConfigPath = new DicomClientSetting();
             XmlSerializer DicomSerial = new XmlSerializer(typeof(DicomClientSetting));
             FileStream DicomFile = new FileStream(filepath, FileMode.Open);
-            ConfigPath = (DicomClientSetting)DicomSerial.Deserialize(DicomFile);
+            DicomClientSetting dicomClientSetting = (DicomClientSetting)DicomSerial.Deserialize(DicomFile);
             DicomFile.Close();
-            return ConfigPath;
+            return dicomClientSetting;
         }
 
         /// <summary>
         /// Method to Serialize the Dicom Xml.
         /// </summary>
         /// <param name="filepath"></param>
-        /// <param name="Objtoxml"></param>
-        private void SerializeDicomXml(string filepath, DicomClientSetting Objtoxml)
+        /// <param name="dicomClientSetting"></param>
+        private void SerializeDicomXml(string filepath, DicomClientSetting dicomClientSetting)
         {
-            XmlSerializer TableSerial = new XmlSerializer(typeof(DicomClientSetting));
-            StreamWriter ConfigPathWriter = new StreamWriter(filepath);
-            TableSerial.Serialize(ConfigPathWriter, Objtoxml);
-            ConfigPathWriter.Close();
+            XmlSerializer DicomSerial = new XmlSerializer(typeof(DicomClientSetting));
+            StreamWriter DicomWriter = new StreamWriter(filepath);
+            DicomSerial.Serialize(DicomWriter, dicomClientSetting);
+            DicomWriter.Close();
         }
 
         /// <summary>
@@ -334,24 +330,24 @@ namespace Restore.Model
                     {
                         foreach (ServiceSetting serviceNode in item.ServiceInfo)
                         {
-                            int pos = sourceSetting.DicomClient
+                            int sourcePosition = sourceSetting.DicomClient
                                 .Select((value, index) => new { ItemName = value.ServiceName, ChannelNo = value.ChannelNo, Position = index })
                                 .Where(ite => ite.ItemName == serviceNode.ServiceName && ite.ChannelNo == serviceNode.ChannelNo)
                                 .Select(ite => ite.Position).DefaultIfEmpty(-1).First();
 
-                            int pos1 = targetSetting.DicomClient
+                            int targetPosition = targetSetting.DicomClient
                                 .Select((value, index) => new { ItemName = value.ServiceName, ChannelNo = value.ChannelNo, Position = index })
                                 .Where(ite => ite.ItemName == serviceNode.ServiceName && ite.ChannelNo == serviceNode.ChannelNo)
                                 .Select(ite => ite.Position).DefaultIfEmpty(-1).First();
 
                             // A service that either Client.xml lacks is left as it is.
-                            if (pos < 0 || pos1 < 0)
+                            if (sourcePosition < 0 || targetPosition < 0)
                             {
                                 continue;
                             }
 
-                            targetSetting.DicomClient.RemoveAt(pos1);
-                            targetSetting.DicomClient.Insert(pos1, sourceSetting.DicomClient[pos]);
+                            targetSetting.DicomClient.RemoveAt(targetPosition);
+                            targetSetting.DicomClient.Insert(targetPosition, sourceSetting.DicomClient[sourcePosition]);
 
                         }
                     }
@@ -395,13 +391,13 @@ namespace Restore.Model
         /// <param name="type"></param>
         internal void Initialize(string role, string type)
         {
-            foreach (TargetFileListFolders Setting in _restoreToolSetting.TargetFileListFolders)
+            foreach (TargetFileListFolders targetFolders in _restoreToolSetting.TargetFileListFolders)
             {
-                foreach (Folder folderList in Setting.FolderList)
+                foreach (Folder folder in targetFolders.FolderList)
                 {
-                    if (folderList.Role == role && folderList.Type == type)
+                    if (folder.Role == role && folder.Type == type)
                     {
-                        InitializeFiles(folderList.Path, type);
+                        InitializeFiles(folder.Path, type);
                     }
                 }
             }
@@ -424,9 +420,9 @@ namespace Restore.Model
         internal void InitializeSelectedSetting(string role, string type, List<object> selectedSettingList)
         {
             ExtractAll(_restoreViewModel.BrowsePath, _restoreViewModel.BrowsePath, "SettingFiles.zip");
-            foreach (Setting Setting in selectedSettingList)
+            foreach (Setting setting in selectedSettingList)
             {
-                InitializeFiles(Setting.SettingPath, type);
+                InitializeFiles(setting.SettingPath, type);
             }
             if (Directory.Exists(_restoreViewModel.BrowsePath + "\\" + type))
             {
@@ -617,8 +613,8 @@ namespace Restore.Model
         /// </summary>
         /// <param name="sourcePath"></param>
         /// <param name="workFolder"></param>
-        /// <param name="type"></param>
-        private void ExtractAll(string sourcePath, string workFolder, string type)
+        /// <param name="zipFileName"></param>
+        private void ExtractAll(string sourcePath, string workFolder, string zipFileName)
         {
             try
             {
@@ -628,9 +624,9 @@ namespace Restore.Model
 
                     foreach (string zipFile in listOfFiles)
                     {
-                        if (zipFile.Contains(type))
+                        if (zipFile.Contains(zipFileName))
                         {
-                            using (zipObj = ZipFile.Read(zipFile))
+                            using (ZipFile zipObj = ZipFile.Read(zipFile))
                             {
                                 foreach (var e in zipObj)
                                 {
@@ -753,7 +749,7 @@ namespace Restore.Model
             {
                 restoreFlag = false;
                 zipFilePath = sourcePath + '\\' + restoreStudy.StudyInstanceUID + ".zip";
-                using (zipObj = ZipFile.Read(zipFilePath))
+                using (ZipFile zipObj = ZipFile.Read(zipFilePath))
                 {
                     foreach (var e in zipObj)
                     {
@@ -761,8 +757,7 @@ namespace Restore.Model
                         _restoreViewModel.ValueProgBar = _restoreViewModel.ValueProgBar + 1;
                     }
                 }
-                string studyInstanceID = restoreStudy.StudyInstanceUID;
-                RestoreStudyDB(sourcePath + '\\' + restoreStudy.StudyInstanceUID, studyInstanceID, restoreStudy.StudyID, restoreStudy.PatientLID, restoreStudy.PatientID);
+                RestoreStudyDB(sourcePath + '\\' + restoreStudy.StudyInstanceUID, restoreStudy.StudyInstanceUID, restoreStudy.StudyID, restoreStudy.PatientLID, restoreStudy.PatientID);
                 if (restoreFlag && _accessDB._ppsStatus > 1)
                 {
                     RestoreStudyFiles(sourcePath + '\\' + restoreStudy.StudyInstanceUID, _accessDB._oldExposeImageInfoLID, _accessDB._newExposeImageInfoLID);
@@ -915,19 +910,17 @@ namespace Restore.Model
         /// <summary>
         /// Method to copy the files of the study.
         /// </summary>
-        /// <param name="fileName"></param>
+        /// <param name="directory"></param>
         /// <param name="destinationPath"></param>
         /// <param name="oldExposeImageInfoList"></param>
         /// <param name="newExposeImageInfoList"></param>
-        public void StudyFileCopy(System.IO.DirectoryInfo fileName, string destinationPath, List<string> oldExposeImageInfoList, List<string> newExposeImageInfoList)
+        public void StudyFileCopy(System.IO.DirectoryInfo directory, string destinationPath, List<string> oldExposeImageInfoList, List<string> newExposeImageInfoList)
         {
             string destination;
             string[] tokens = null;
             string newName;
-            foreach (System.IO.FileInfo childFileInfo in fileName.GetFiles())
+            foreach (System.IO.FileInfo childFileInfo in directory.GetFiles())
             {
-                newName = string.Empty;
-                tokens = null;
                 tokens = childFileInfo.Name.Split('.');
                 newName = tokens.First();
                 int i = 0;
@@ -975,7 +968,7 @@ namespace Restore.Model
                     {
                         if (zipFile == z)
                         {
-                            using (zipObj = ZipFile.Read(z))
+                            using (ZipFile zipObj = ZipFile.Read(z))
                             {
                                 foreach (var e in zipObj)
                                 {

@@ -596,7 +596,7 @@ namespace Restore.ViewModel
                 // the selection cannot change while it runs. EnableControls is the counterpart
                 // that unlocks them when the restore is done.
                 DisableControls();
-                _restoreModel.InitializeXML();
+                _restoreModel.StartRestore();
             }
         }
 

@@ -1,13 +1,11 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.CodeDom.Compiler;
 
 namespace Restore.View
 {
     /// <summary>
     /// Interaction logic for RestoreView.xaml
     /// </summary>
-    [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
     public partial class RestoreView : Window
     {
         public RestoreView()
@@ -15,9 +13,9 @@ namespace Restore.View
             this.InitializeComponent();
         }
 
-        private void ListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void SettingListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var selectedItems = this.ListView.SelectedItems;
+            var selectedItems = this.SettingListView.SelectedItems;
         }
     }
 }

@@ -111,16 +111,15 @@ namespace Restore.Model
         /// <returns></returns>
         private LocalizeDictionary LoadSetting()
         {
-            PlatformSetting rs = new PlatformSetting();
             LocalizeDictionary localDictionary = new LocalizeDictionary();
-            XmlSerializer RsSerial = new XmlSerializer(typeof(PlatformSetting));
-            TextReader RsReader = new StreamReader(_applicationRootPath + "\\Config\\System\\Platform\\System\\Platform\\PlatformSetting.xml");
-            rs = (PlatformSetting)RsSerial.Deserialize(RsReader);
-            RsReader.Close();
-            string Path = _applicationRootPath + "\\Config\\System\\Platform\\System\\Language\\" + rs.Locale + "\\RestoreDomainExtender.xml";
+            XmlSerializer platformSettingSerializer = new XmlSerializer(typeof(PlatformSetting));
+            TextReader platformSettingReader = new StreamReader(_applicationRootPath + "\\Config\\System\\Platform\\System\\Platform\\PlatformSetting.xml");
+            PlatformSetting platformSetting = (PlatformSetting)platformSettingSerializer.Deserialize(platformSettingReader);
+            platformSettingReader.Close();
+            string languageFilePath = _applicationRootPath + "\\Config\\System\\Platform\\System\\Language\\" + platformSetting.Locale + "\\RestoreDomainExtender.xml";
             FileStream file = null;
             XmlSerializer localDictionarySerializer = null;
-            file = new FileStream(Path, FileMode.Open);
+            file = new FileStream(languageFilePath, FileMode.Open);
             localDictionarySerializer = new XmlSerializer(typeof(LocalizeDictionary));
             localDictionary = (LocalizeDictionary)localDictionarySerializer.Deserialize(file);
             file.Close();
@@ -170,7 +169,7 @@ namespace Restore.Model
         /// </summary>
         internal void SelectAll()
         {
-            this._restoreView.ListView1.SelectAll();
+            this._restoreView.StudyListView.SelectAll();
         }
 
         /// <summary>
@@ -178,7 +177,8 @@ namespace Restore.Model
         /// </summary>
         internal void DeSelectAll()
         {
-            this._restoreView.ListView1.UnselectAll();
+            this._restoreView.StudyListView.UnselectAll();
+
         }
 
         /// <summary>

@@ -780,11 +780,12 @@ namespace Restore.ViewModel
         /// <param name="destPath"></param>
         private void EnableRadioButtons(string destPath)
         {
-            DirectoryInfo destDir01 = new DirectoryInfo(destPath);
-            if (destDir01.Exists)
+            DirectoryInfo backupDirectory = new DirectoryInfo(destPath);
+            if (backupDirectory.Exists)
             {
-                FileInfo[] fileInfo01 = destDir01.GetFiles("*.zip", SearchOption.TopDirectoryOnly);
-                foreach (FileInfo fi in fileInfo01)
+                FileInfo[] zipFiles = backupDirectory.GetFiles("*.zip", SearchOption.TopDirectoryOnly);
+                foreach (FileInfo fi in zipFiles)
+
                 {
                     // Names must match exactly. Other zip files in the folder are ignored.
                     switch (fi.Name)

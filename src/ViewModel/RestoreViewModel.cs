@@ -138,7 +138,7 @@ namespace Restore.ViewModel
         private string _deSelectAllFontName = "";
         private string _deSelectAllFontSize = "";
         private string _deSelectAllMaxNumber = "";
-        private double _Value;
+        private double _valueProgBar;
         private bool _IsInProgress;
         private double _max = 100;
         private double _min;
@@ -519,20 +519,20 @@ namespace Restore.ViewModel
         /// </summary>
         public double ValueProgBar
         {
-            get { return _Value; }
+            get { return _valueProgBar; }
             set
             {
                 if (value <= _max)
                 {
                     if (value >= _min)
                     {
-                        _Value = value;
+                        _valueProgBar = value;
                     }
                     else
-                        _Value = _min;
+                        _valueProgBar = _min;
                 }
                 else
-                    _Value = _max;
+                    _valueProgBar = _max;
 
                 OnPropertyChanged("ValueProgBar");
 
